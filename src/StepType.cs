@@ -1,0 +1,11 @@
+/// <summary>
+/// Step kinds for a scripted sequence.
+/// </summary>
+public enum StepType
+{
+    SWIPE,
+    PRESS,
+    FOCUS,
+    RUNNINGGAME,
+    MoveTo
+}

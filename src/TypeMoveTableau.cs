@@ -1,0 +1,8 @@
+/// <summary>
+/// Two tableau movement kinds.
+/// </summary>
+enum TypeMoveTableau
+{
+	MoveNPC,
+	MoveTalk
+}
