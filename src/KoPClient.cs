@@ -6,7 +6,7 @@ using System.Collections.Generic;
 using MiniJSON;
 
 public class KoPClient : MonoSingleton<KoPClient> {
-    private string host = "http://giftcode.example/giftcode";
+    public string host = "http://giftcode.example/giftcode";
 
     void Awake() {
         DontDestroyOnLoad (this);

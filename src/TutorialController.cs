@@ -1,14 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-public enum StepType
-{
-	SWIPE = 0,
-	PRESS = 1,
-	FOCUS = 2,
-	RUNNINGGAME = 3,
-}
-
 /// <summary>
 /// Runs the scripted tutorial for a level, showing one step at a time and accepting only the
 /// matching player action.

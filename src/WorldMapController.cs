@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Collections.Generic;
 
 /// <summary>
 /// World map screen: level nodes, lives and refill countdown, gold, shop buttons and back handling.
@@ -131,7 +132,7 @@ public class WorldMapController : MonoBehaviour {
 
 	public void UpdateView() {
 		int level = MonoSingleton<PlayerInfo>.Instance.mData.level;
-		XLevel[] maps = MonoSingleton<MapLoader>.Instance.GetMapList();
+		List<XLevel> maps = MonoSingleton<MapLoader>.Instance.GetMapList();
 		//Max level
 		int levelMax = ((level -1) / 10 + 1)*10;
 		
@@ -173,7 +174,7 @@ public class WorldMapController : MonoBehaviour {
 		int currentLevel = MonoSingleton<PlayerInfo>.Instance.mData.level;
 		//Level vua win
 		if (currentLevel <= level_JustWin + 1) {
-			XLevel[] maps = MonoSingleton<MapLoader>.Instance.GetMapList();
+			List<XLevel> maps = MonoSingleton<MapLoader>.Instance.GetMapList();
 			XLevel mXLevel = maps[currentLevel-1];
 			Debug.Log("Level = " + currentLevel + " - Groups: " + mXLevel.group);
 			
