@@ -133,6 +133,12 @@ public class GameBoard : MonoSingleton<GameBoard> {
 	#region level
 	public void StartGame(int level) {
 		MapLoader loader = MonoSingleton<MapLoader>.Instance;
+		TableauController tableau = MonoSingleton<TableauController>.Instance;
+		if (tableau.HasTableau(level) && tableau.currentLevelTableau != level) {
+			MonoSingleton<SceneManager>.Instance.Show(GameScreen.Tableau, true);
+			tableau.StartTableau(level);
+			return;
+		}
 		currentLevel = level;
 		xLevel = null;
 		Tutorial.posMeConfig = new Vector2(-1, -1);

@@ -209,6 +209,8 @@ public class MapEditorGUI : MonoBehaviour
             fileName = path_dir + "/_tutorial_" + score + ".txt";
         }
         Debug.Log(fileName);
+        System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(fileName));
+        System.IO.File.WriteAllText(fileName, EncodeMapData(MonoSingleton<GameBoard>.Instance.cachedMapData));
     }
 
     [ContextMenu("Edit - E")]

@@ -74,7 +74,7 @@ public class MapLoader : MonoSingleton<MapLoader> {
     }
 
     public char[,] LoadMap(int level) {
-        if (level < 0 || level > listMap.Count - 1) {
+        if (level < 1 || level > listMap.Count) {
             Debug.LogError("Invalid level");
             return new char[11, 11];
         }

@@ -10,8 +10,8 @@ public class TableauController : MonoSingleton<TableauController> {
 	public UIButtonColor _skip;
 	public UIButtonColor _next;
 	/// <summary>
-	/// Each key is a level number. Each step array holds the step type at index 0, a local position
-	/// at 1, a move target at 2 and a sprite index at 3, and every step must supply all four.
+	/// Each key is a level number. A MoveTo step holds (type, local position, what moves, speaker);
+	/// a FOCUS step holds (type, text, speaker).
 	/// </summary>
 	public Dictionary<int,object[][]> Tableaus = new Dictionary<int, object[][]>(){
 		{100,new object[][] {
@@ -37,43 +37,43 @@ public class TableauController : MonoSingleton<TableauController> {
 	}
 	
 	public void PlayStep() {
-		// Reading past the last step throws here, because NextStep increments the index with no
-		// bounds check.
 		object[] currentStep = currentTableauConfig[step];
-		// The fourth element is unboxed straight to int, so it must be an enum or int value and a
-		// valid index into NPCs.
-		int npcType = (int)currentStep[3];
+		// The speaker is the step's last element, an enum value that indexes NPCs.
+		int npcType = (int)currentStep[currentStep.Length - 1];
 		spriteNPCImg.sprite = NPCs[npcType];
 		StepType stepType = (StepType)currentStep[0];
-		// The cast fails on a string, so every step must keep a Vector2 at index 1.
-		Vector2 pos = (Vector2)currentStep[1];
 		Debug.Log("Play step tableau " + npcType + " type = " + stepType);
 		GameObject talk = null;
 		switch (stepType) {
 		case StepType.MoveTo:
+			Vector2 pos = (Vector2)currentStep[1];
 			TypeMoveTableau typeMoveTableau = (TypeMoveTableau)currentStep[2];
 			if (typeMoveTableau == TypeMoveTableau.MoveNPC) {
 				talk = npc;
 			} else
 				talk = talkGO;
 			Debug.Log("iTween.MoveTo = " + pos + " speed = " + speed);
-			// The tween always moves npc, whichever target was chosen above. Its completion calls
-			// NextStep, which chains MoveTo steps without input.
-			iTween.MoveTo (npc, iTween.Hash ("x", pos.x, "y", pos.y, "islocal", true, "speed", speed, "oncomplete", "NextStep"));
+			// Its completion calls NextStep, which chains MoveTo steps without input.
+			iTween.MoveTo (talk, iTween.Hash ("x", pos.x, "y", pos.y, "islocal", true, "speed", speed, "oncomplete", "NextStep", "oncompletetarget", gameObject));
 			break;
 		case StepType.FOCUS:
 			// Focus steps stop the chain, so the next button has to advance them.
+			labelNpcTalk.SetText((string)currentStep[1]);
 			break;
 		}
 	}
 	public void NextStep() {
 		step++;
+		// After the last step the level starts.
+		if (step >= currentTableauConfig.Length) {
+			StartGameAfterTableau();
+			return;
+		}
 		PlayStep();
 	}
 	// Use this for initialization
 	void Start () {
-		// Level 3 has no entry in Tableaus, so StartTableau(3) has no config to read from.
-		StartTableau(3);
+		RegisterEvents();
 	}
 	/// <summary>
 	/// Show Tableau
@@ -81,11 +81,18 @@ public class TableauController : MonoSingleton<TableauController> {
 	/// <param name="level">Level.</param>
 	public void StartTableau(int level) {
 		currentLevelTableau = level;
+		currentTableauConfig = Tableaus[level];
 		Debug.Log("Show Tableau");
 		step = 0;
 		PlayStep();
 	}
+	/// <summary>
+	/// Leaves the story for its level; currentLevelTableau keeps the level so it plays once.
+	/// </summary>
 	public void StartGameAfterTableau() {
+		gameObject.SetActive(false);
+		MonoSingleton<SceneManager>.Instance.Show(GameScreen.GamePlay, true);
+		MonoSingleton<GameBoard>.Instance.StartGame(currentLevelTableau);
 	}
 	public bool HasTableau(int level) {
 		Debug.Log("Check hasTableau");

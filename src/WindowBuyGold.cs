@@ -26,6 +26,17 @@ public class WindowBuyGold : WindowBase {
         { GoldPackage.GOLD_PACKAGE4, new GoldPackageConfig("gold_package4", Constants.GOLD_PACKAGE4_PRICE,Constants.GOLD_PACKAGE4_VOLUME, 5, 5, 5,5,5) },
     };
 
+    /// <summary>
+    /// The store ids of the packages, as BuyGold maps them.
+    /// </summary>
+    static readonly Dictionary<string, GoldPackage> PACKAGE_BY_SKU = new Dictionary<string, GoldPackage>()
+    {
+        { "vn.zenmenix.kop.gold.tier1", GoldPackage.GOLD_PACKAGE1 },
+        { "vn.zenmenix.kop.gold.tier2", GoldPackage.GOLD_PACKAGE2 },
+        { "vn.zenmenix.kop.gold.tier5", GoldPackage.GOLD_PACKAGE3 },
+        { "vn.zenmenix.kop.gold.tier10", GoldPackage.GOLD_PACKAGE4 },
+    };
+
     public UIImageButton bntGold1;
     public UIImageButton bntGold2;
     public UIImageButton bntGold3;
@@ -36,6 +47,7 @@ public class WindowBuyGold : WindowBase {
     private System.Action callBackBuyGold;
     // Use this for initialization
     void Start () {
+        OpenIABEventManager.purchaseSucceededEvent += OnPurchaseSucceeded;
         bntGold1.SetOnClick(()=>
         {
             MonoSingleton<AudioController>.Instance.PlaySound(AudioType.BUTTON_CLICK);
@@ -92,6 +104,20 @@ public class WindowBuyGold : WindowBase {
 	void Update () {
 	
 	}
+
+    void OnDestroy() {
+        OpenIABEventManager.purchaseSucceededEvent -= OnPurchaseSucceeded;
+    }
+
+    /// <summary>
+    /// The store confirmed a purchase: a gold package is rewarded.
+    /// </summary>
+    void OnPurchaseSucceeded(Purchase purchase) {
+        if (PACKAGE_BY_SKU.ContainsKey(purchase.Sku)) {
+            Reward(PACKAGE_BY_SKU[purchase.Sku]);
+        }
+    }
+
     public void ShowBuyGold(System.Action callback)
     {
         callBackBuyGold = callback;

@@ -84,6 +84,7 @@ public class WindowGiftCode : WindowBase
     {
         base.Show();
         background.gameObject.SetActive(true);
+        giftCode2.gameObject.SetActive(true);
     }
     // Update is called once per frame
     void Update()

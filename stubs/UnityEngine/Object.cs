@@ -192,9 +192,11 @@ namespace UnityEngine
 			bool wasActive = activeInHierarchy;
 			foreach (GameObject go in transform.Subtree().Reverse().ToList())
 			{
-				if (wasActive && go.activeSelfValue)
-					foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>())
-						if (b.enabled && b.awoken) Engine.Call(b, "OnDisable", null);
+				foreach (MonoBehaviour b in go.components.OfType<MonoBehaviour>().Where(b => b.awoken))
+				{
+					if (wasActive && go.activeSelfValue && b.enabled) Engine.Call(b, "OnDisable", null);
+					Engine.Call(b, "OnDestroy", null);
+				}
 				foreach (Component c in go.components) c.destroyed = true;
 				go.destroyed = true;
 			}
@@ -223,6 +225,7 @@ namespace UnityEngine
 			if (this is Transform) { gameObjectValue.DestroyNow(); return; }
 			MonoBehaviour b = this as MonoBehaviour;
 			if (b != null && b.enabled && b.awoken && gameObjectValue.activeInHierarchy) Engine.Call(b, "OnDisable", null);
+			if (b != null && b.awoken) Engine.Call(b, "OnDestroy", null);
 			destroyed = true;
 			gameObjectValue.components.Remove(this);
 		}
