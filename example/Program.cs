@@ -1,6 +1,6 @@
 // The host's part: loads scene 0, steps the frames, reads typed lines and prints the screen.
 // Settings (command line or environment): --prefs FILE (GAME_PREFS), the saved PlayerPrefs;
-// --data DIR (GAME_DATA), Application.dataPath; --gift URL (GIFT_HOST), the gift-code server.
+// --data DIR (GAME_DATA), Application.dataPath (the map editor saves in DIR/../Maps); --gift URL (GIFT_HOST), the gift-code server.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -23,7 +23,7 @@ public class Host
 		Func<string, string, string, string> setting = (key, env, fallback) =>
 			settings.ContainsKey(key) ? settings[key] : Environment.GetEnvironmentVariable(env) ?? fallback;
 		Host host = new Host(Console.Out);
-		host.Start(setting("prefs", "GAME_PREFS", "game.prefs"), setting("data", "GAME_DATA", Directory.GetCurrentDirectory()),
+		host.Start(setting("prefs", "GAME_PREFS", "game.prefs"), setting("data", "GAME_DATA", Path.Combine(Directory.GetCurrentDirectory(), "Assets")),
 			setting("gift", "GIFT_HOST", Scenes.giftCodeHost));
 		Console.WriteLine("ready; commands: click NAME [X Y] | drag NAME DX DY | key K | type NAME TEXT | gui LABEL | wait SECONDS | show | quit");
 		string line;
