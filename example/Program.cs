@@ -99,14 +99,16 @@ public class Host
 	static float Number(string s) { return float.Parse(s, CultureInfo.InvariantCulture); }
 
 	/// <summary>Runs frames until the tweens and timers of the game (not the tutorial's hands) settle.</summary>
-	public void Settle(float most = 6f)
+	public void Settle(float most = 10f)
 	{
 		for (int i = 0; i < 3; i++) Engine.Step(Frame);
 		for (float t = 0; t < most && !quit; t += Frame)
 		{
 			bool tweening = Engine.FindAll<iTween>().Any(i => i.gameObject.activeInHierarchy && i.GetComponent<HandController>() == null);
 			bool waiting = Engine.InvokesDueWithin(2f).Any(b => !(b is HandController));
-			if (!tweening && !waiting) break;
+			if (!tweening && !waiting && !Engine.WaitingForNetwork) break;
+			// A request takes real time: frames wait for it.
+			if (Engine.WaitingForNetwork) System.Threading.Thread.Sleep(20);
 			Engine.Step(Frame);
 		}
 	}

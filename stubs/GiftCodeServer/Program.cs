@@ -26,7 +26,9 @@ while (listener.IsListening)
     HttpListenerContext context;
     try { context = listener.GetContext(); }
     catch (Exception) when (!listener.IsListening) { break; }
-    Handle(context);
+    // A client that went away mid-answer ends only its own request.
+    try { Handle(context); }
+    catch (Exception e) { Console.Error.WriteLine(e.Message); }
 }
 return 0;
 

@@ -440,6 +440,12 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours()) Call(b, "OnApplicationQuit", null);
 		}
 
+		/// <summary>Whether a coroutine waits on a request that has not come back yet.</summary>
+		public static bool WaitingForNetwork
+		{
+			get { return coroutines.Any(c => c.waiting is WWW && !((WWW)c.waiting).isDone); }
+		}
+
 		/// <summary>Behaviours with an Invoke due within the given seconds.</summary>
 		public static IEnumerable<MonoBehaviour> InvokesDueWithin(float seconds)
 		{
