@@ -105,8 +105,9 @@ public class Host
 		for (float t = 0; t < most && !quit; t += Frame)
 		{
 			bool tweening = Engine.FindAll<iTween>().Any(i => i.gameObject.activeInHierarchy && i.GetComponent<HandController>() == null);
-			bool waiting = Engine.InvokesDueWithin(2f).Any(b => !(b is HandController));
-			if (!tweening && !waiting && !Engine.WaitingForNetwork) break;
+			bool waiting = Engine.InvokesDueWithin(2f).Any(b => !(b is HandController))
+				|| Engine.FindAll<GameBoard>().Any(b => b.gameState == GameState.MY_TURN_MOVE || b.gameState == GameState.ENEMY_TURN_MOVE);
+			if (!tweening && !waiting && !Engine.WaitingForNetwork && !Engine.Starting) break;
 			// A request takes real time: frames wait for it.
 			if (Engine.WaitingForNetwork) System.Threading.Thread.Sleep(20);
 			Engine.Step(Frame);
