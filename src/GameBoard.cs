@@ -382,10 +382,11 @@ public class GameBoard : MonoSingleton<GameBoard> {
 				}
 			}
 		}
-		Vector2 best = new Vector2(ship.x, ship.y);
+		Vector2 from = new Vector2(ship.x, ship.y);
+		Vector2 best = from;
 		int bestDist = dist[ship.y, ship.x];
 		foreach (Vector2 step in Constant.GRID_MOVEMENT_BY_DIRECTIONS) {
-			Vector2 next = best + step;
+			Vector2 next = from + step;
 			if (IsValidGrid(next) && dist[(int)next.y, (int)next.x] < bestDist) {
 				best = next;
 				bestDist = dist[(int)next.y, (int)next.x];
