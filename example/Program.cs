@@ -102,14 +102,19 @@ public class Host
 	public void Settle(float most = 10f)
 	{
 		for (int i = 0; i < 3; i++) Engine.Step(Frame);
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 		for (float t = 0; t < most && !quit; t += Frame)
 		{
 			bool tweening = Engine.FindAll<iTween>().Any(i => i.gameObject.activeInHierarchy && i.GetComponent<HandController>() == null);
 			bool waiting = Engine.InvokesDueWithin(2f).Any(b => !(b is HandController))
 				|| Engine.FindAll<GameBoard>().Any(b => b.gameState == GameState.MY_TURN_MOVE || b.gameState == GameState.ENEMY_TURN_MOVE);
 			if (!tweening && !waiting && !Engine.WaitingForNetwork && !Engine.Starting) break;
-			// A request takes real time: frames wait for it.
-			if (Engine.WaitingForNetwork) System.Threading.Thread.Sleep(20);
+			// A request takes real time (up to ten seconds): frames wait for it.
+			if (Engine.WaitingForNetwork && clock.ElapsedMilliseconds < 10000)
+			{
+				System.Threading.Thread.Sleep(10);
+				t -= Frame;
+			}
 			Engine.Step(Frame);
 		}
 	}

@@ -440,11 +440,14 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in Behaviours()) Call(b, "OnApplicationQuit", null);
 		}
 
-		/// <summary>Whether a coroutine waits on a request that has not come back yet.</summary>
+		/// <summary>Whether a coroutine waits on a request, or has yet to take its answer.</summary>
 		public static bool WaitingForNetwork
 		{
-			get { return coroutines.Any(c => c.waiting is WWW && !((WWW)c.waiting).isDone); }
+			get { return coroutines.Any(c => c.waiting is WWW); }
 		}
+
+		/// <summary>Whether an active behaviour has yet to start.</summary>
+		public static bool Starting { get { return Behaviours().Any(b => !b.started && b.enabled); } }
 
 		/// <summary>Behaviours with an Invoke due within the given seconds.</summary>
 		public static IEnumerable<MonoBehaviour> InvokesDueWithin(float seconds)
