@@ -179,6 +179,12 @@ public class Host
 		{
 			output.WriteLine("== tutorial");
 			output.WriteLine(Describe(tutorial.transform));
+			foreach (HandController hand in tutorial.GetComponentsInChildren<HandController>())
+			{
+				if (hand is AutoSwiper) output.WriteLine("  hint: swipe " + ((AutoSwiper)hand).direction);
+				if (hand is AutoPresser) output.WriteLine("  hint: press " + NameAt(((AutoPresser)hand).targetPress));
+				if (hand is AutoFocus) output.WriteLine("  hint: look at " + NameAt(((AutoFocus)hand).targetFocus));
+			}
 		}
 		WindowManager windows = Engine.FindAll<WindowManager>().First();
 		foreach (Transform window in windows.transform)
@@ -188,6 +194,14 @@ public class Host
 			output.WriteLine(Describe(window));
 		}
 		if (GUILayout.lastFrame.Count > 0) output.WriteLine("== gui " + string.Join(" ", GUILayout.lastFrame));
+	}
+
+	/// <summary>The button, board or board cell at a hand's place.</summary>
+	static string NameAt(Vector3 position)
+	{
+		Transform t = Engine.FindAll<Transform>().FirstOrDefault(c => c.gameObject.activeInHierarchy && (c.position - position).magnitude < 0.01f
+			&& (c.GetComponent<UIButtonColor>() != null || c.GetComponent<GameBoard>() != null || c.GetComponent<TileRenderer>() != null));
+		return t == null ? position.ToString() : t.name;
 	}
 
 	void ShowNodes(Transform screen)

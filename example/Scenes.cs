@@ -252,6 +252,8 @@ public static class Scenes
 		Wire(map);
 		SettingPanel settings = Add<SettingPanel>("btnSetting", screen.transform);
 		settings.items = new[] { settings.btnSound.gameObject, settings.btnMusic.gameObject };
+		settings.soundBanned.AddComponent<SpriteRenderer>().sprite = new Sprite("banned");
+		settings.musicBanned.AddComponent<SpriteRenderer>().sprite = new Sprite("banned");
 		settings.colapssePosYs = new[] { new Vector3(0, 1, -2), new Vector3(0, 2, -2) };
 		foreach (GameObject item in settings.items) item.SetActive(false);
 		EggEasterController egg = Make("eggEaster", screen.transform).AddComponent<EggEasterController>();

@@ -83,6 +83,10 @@ public class WorldMapController : MonoBehaviour {
 	}
 	
 	void Update() {
+		// The device's back button.
+		if (Input.GetKeyDown(KeyCode.Escape)) {
+			OnBackButtonPressed();
+		}
 		//Cap nhat thong tin life
 		lbLifeAmount.SetText(MonoSingleton<PlayerInfo>.Instance.mData.GetLife() + "");
 		
