@@ -1,0 +1,46 @@
+// Each tutorial played through its script by following its hints, on its own map.
+using Xunit;
+
+public class TutorialTests
+{
+	class Level : GameRig
+	{
+		public Level(int level) : base("level " + level) { }
+
+		public void PlayThrough(int level)
+		{
+			Open(level);
+			object[][] steps = Tutorial.TUTORIALS[level];
+			Assert.True(Tutorial.IsRunningTutorial());
+			for (int i = 0; i < steps.Length; i++)
+			{
+				switch ((StepType)steps[i][0])
+				{
+					case StepType.SWIPE: Swipe(steps[i][1].ToString()); break;
+					case StepType.PRESS: Run("click " + steps[i][1]); break;
+					case StepType.FOCUS: Run("wait 3"); break;
+					case StepType.RUNNINGGAME: if (i < steps.Length - 1) Swipe("LEFT"); break;
+				}
+			}
+			Run("wait 3");
+			Assert.False(Tutorial.IsRunningTutorial());
+			Assert.False(GameBoard.IsEndState(Board.myShip.state));
+		}
+	}
+
+	[Theory]
+	[InlineData(1)]
+	[InlineData(5)]
+	[InlineData(11)]
+	[InlineData(15)]
+	[InlineData(21)]
+	[InlineData(30)]
+	[InlineData(36)]
+	[InlineData(45)]
+	[InlineData(95)]
+	[InlineData(101)]
+	public void PlaysThroughItsHints(int level)
+	{
+		using (Level game = new Level(level)) game.PlayThrough(level);
+	}
+}
