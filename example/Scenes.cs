@@ -250,7 +250,11 @@ public static class Scenes
 			Wire(place);
 		}
 		Wire(map);
-		SettingPanel settings = Add<SettingPanel>("btnSetting", screen.transform);
+		SettingPanel settings = Make("btnSetting", screen.transform).AddComponent<SettingPanel>();
+		// The game's sounds play through AudioController's source; the music has its own, with a clip.
+		settings.musicGame = MonoSingleton<AudioController>.Instance.GetComponent<AudioSource>();
+		Wire(settings);
+		settings.musicGameplay.clip = new AudioClip("music");
 		settings.items = new[] { settings.btnSound.gameObject, settings.btnMusic.gameObject };
 		settings.soundBanned.AddComponent<SpriteRenderer>().sprite = new Sprite("banned");
 		settings.musicBanned.AddComponent<SpriteRenderer>().sprite = new Sprite("banned");

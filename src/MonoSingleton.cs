@@ -13,7 +13,7 @@ public class MonoSingleton<T> : MonoBehaviour where T : MonoSingleton<T>
 	public static T Instance {
 		get {
 			if (_instance == null) {
-				_instance = Engine.FindAll<T>().FirstOrDefault();
+				_instance = Resources.FindObjectsOfTypeAll<T>().FirstOrDefault();
 				if (_instance == null) {
 					_instance = new GameObject(typeof(T).Name).AddComponent<T>();
 				}

@@ -39,9 +39,13 @@ public class iTween : MonoBehaviour
 
 	static void Launch(GameObject target, Hashtable args, Kind kind)
 	{
-		// A new tween of the same kind replaces the one running on the object.
+		// A new tween of the same kind replaces the one running on the object; one identical to it is discarded.
 		foreach (iTween old in target.GetComponentsInChildren<iTween>(true))
-			if (old.gameObject == target && old.kind == kind) Destroy(old);
+			if (old.gameObject == target && old.kind == kind)
+			{
+				if (Same(old.args, args)) return;
+				Destroy(old);
+			}
 		iTween t = target.AddComponent<iTween>();
 		t.kind = kind;
 		t.args = args;
@@ -50,6 +54,14 @@ public class iTween : MonoBehaviour
 		t.tweenName = args["name"] as string;
 		if (args.ContainsKey("easetype")) t.ease = (EaseType)args["easetype"];
 		if (t.delay <= 0f) t.Begin();
+	}
+
+	static bool Same(Hashtable a, Hashtable b)
+	{
+		if (a.Count != b.Count) return false;
+		foreach (DictionaryEntry e in a)
+			if (!b.ContainsKey(e.Key) || !Equals(e.Value, b[e.Key])) return false;
+		return true;
 	}
 
 	static float Number(Hashtable args, string key, float fallback)

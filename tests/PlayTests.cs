@@ -60,6 +60,18 @@ public class PlayTests : GameRig
 	}
 
 	[Fact]
+	public void OutOfMoves_CountdownEnds_LevelLost()
+	{
+		Level(2).starNo3 = 1;
+		Open(2);
+		Lay("P 1 1");
+		Swipe("UP");
+		Run("wait 11");
+		Assert.Contains("lbReason: You out of moves", Show());
+		Assert.Equal(6, Data.GetLife());
+	}
+
+	[Fact]
 	public void SwipesSnapToEightDirections_RefusedMovesCostNothing_WrecksBlock()
 	{
 		Open(2);

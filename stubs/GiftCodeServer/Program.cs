@@ -14,8 +14,10 @@ var listener = new HttpListener();
 listener.Prefixes.Add(prefix);
 listener.Start();
 
-// Ctrl+C and SIGTERM stop the listener, which ends the loop below.
-Action<PosixSignalContext> stop = signal => { signal.Cancel = true; listener.Stop(); };
+// Ctrl+C and SIGTERM stop the listener, which ends the loop below; the flag is set first, as the
+// waiting GetContext may fail before the listener says it stopped.
+bool stopping = false;
+Action<PosixSignalContext> stop = signal => { signal.Cancel = true; stopping = true; listener.Stop(); };
 using var onInt = PosixSignalRegistration.Create(PosixSignal.SIGINT, stop);
 using var onTerm = PosixSignalRegistration.Create(PosixSignal.SIGTERM, stop);
 
@@ -25,7 +27,7 @@ while (listener.IsListening)
 {
     HttpListenerContext context;
     try { context = listener.GetContext(); }
-    catch (Exception) when (!listener.IsListening) { break; }
+    catch (Exception) when (stopping || !listener.IsListening) { break; }
     // A client that went away mid-answer ends only its own request.
     try { Handle(context); }
     catch (Exception e) { Console.Error.WriteLine(e.Message); }

@@ -1,5 +1,6 @@
 // Stand-in for the game engine's art and sound (UnityEngine): blank renderers, sprites, materials,
-// meshes, text, lines and audio. A played clip is logged; Texture2D keeps real pixels.
+// meshes, text, lines and audio. A clip played by an enabled source is logged, and so is a source's
+// clip starting and stopping as the source is enabled and disabled; Texture2D keeps real pixels.
 using System.Linq;
 
 namespace UnityEngine
@@ -79,7 +80,10 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public AudioClip clip;
-		public void PlayOneShot(AudioClip clip) { Debug.Log("[sound] " + (clip == null ? "none" : clip.name)); }
+		public void PlayOneShot(AudioClip clip)
+		{
+			if (isActiveAndEnabled) Debug.Log("[sound] " + (clip == null ? "none" : clip.name));
+		}
 		public void Play() { PlayOneShot(clip); }
 	}
 }

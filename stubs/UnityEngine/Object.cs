@@ -241,6 +241,8 @@ namespace UnityEngine
 			{
 				if (enabledValue == value) return;
 				enabledValue = value;
+				AudioSource source = this as AudioSource;
+				if (source != null && source.clip != null) Debug.Log("[music] " + source.clip.name + (value ? " playing" : " stopped"));
 				MonoBehaviour b = this as MonoBehaviour;
 				if (b == null || !gameObject.activeInHierarchy) return;
 				if (value) Engine.Enable(b); else if (b.awoken) Engine.Call(b, "OnDisable", null);
@@ -253,6 +255,7 @@ namespace UnityEngine
 	{
 		internal bool awoken;
 		internal bool started;
+		internal bool enabledSinceUpdate;
 
 		public void Invoke(string methodName, float time)
 		{
@@ -362,7 +365,7 @@ namespace UnityEngine
 		{
 			if (b == null || loading || b.destroyed) return;
 			if (!b.awoken) { b.awoken = true; Call(b, "Awake", null); }
-			if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) Call(b, "OnEnable", null);
+			if (b.enabled && !b.destroyed && b.gameObject.activeInHierarchy) { b.enabledSinceUpdate = true; Call(b, "OnEnable", null); }
 		}
 
 		internal static bool Call(MonoBehaviour b, string method, object arg)
@@ -405,7 +408,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour b in live)
 				if (!b.started && b.isActiveAndEnabled && !b.destroyed) { b.started = true; Call(b, "Start", null); }
 			foreach (MonoBehaviour b in live)
-				if (b.started && b.isActiveAndEnabled && !b.destroyed) Call(b, "Update", null);
+				if (b.started && b.isActiveAndEnabled && !b.destroyed) { b.enabledSinceUpdate = false; Call(b, "Update", null); }
 			foreach (Pending p in invokes.Where(p => p.due <= Time.time).OrderBy(p => p.due).ToList())
 			{
 				invokes.Remove(p);
@@ -446,8 +449,8 @@ namespace UnityEngine
 			get { return coroutines.Any(c => c.waiting is WWW); }
 		}
 
-		/// <summary>Whether an active behaviour has yet to start.</summary>
-		public static bool Starting { get { return Behaviours().Any(b => !b.started && b.enabled); } }
+		/// <summary>Whether an active behaviour has yet to start, or to update since it was enabled.</summary>
+		public static bool Starting { get { return Behaviours().Any(b => (!b.started || b.enabledSinceUpdate) && b.enabled); } }
 
 		/// <summary>Behaviours with an Invoke due within the given seconds.</summary>
 		public static IEnumerable<MonoBehaviour> InvokesDueWithin(float seconds)

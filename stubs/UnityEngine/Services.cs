@@ -126,6 +126,12 @@ namespace UnityEngine
 			if (typeof(T) != typeof(TextAsset) || !File.Exists(file)) return null;
 			return (T)(Object)new TextAsset { name = Path.GetFileName(path), text = File.ReadAllText(file) };
 		}
+
+		/// <summary>Objects of type T, inactive ones too.</summary>
+		public static T[] FindObjectsOfTypeAll<T>() where T : Object
+		{
+			return Engine.FindAll<T>().ToArray();
+		}
 	}
 
 	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
