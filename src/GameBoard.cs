@@ -601,7 +601,9 @@ public class GameBoard : MonoSingleton<GameBoard> {
 			score.starCount = stars;
 		}
 		Data.SaveScores();
-		int gold = ships.Where(s => s != myShip).Sum(s => PRIZE_BY_SHIP[s.shipType]);
+		// Every enemy of the level's map is sunk by now; Robin's undo may have dropped earlier wrecks from ships.
+		int gold = cachedMapData.Cast<char>().Where(c => SHIP_BY_CHAR.ContainsKey(c) && PRIZE_BY_SHIP.ContainsKey(SHIP_BY_CHAR[c]))
+			.Sum(c => PRIZE_BY_SHIP[SHIP_BY_CHAR[c]]);
 		Data.gold += gold;
 		if (currentLevel == Data.level && currentLevel < MonoSingleton<MapLoader>.Instance.GetMapList().Count) {
 			Data.level++;
@@ -655,7 +657,7 @@ public class GameBoard : MonoSingleton<GameBoard> {
 		}
 		object[][] steps = Tutorial.TUTORIALS[Tutorial.currentLevelTutorial];
 		if ((StepType)steps[steps.Length - 1][0] == StepType.RUNNINGGAME) {
-			Tutorial.currentLevelTutorial = -1;
+			Tutorial.StartGameAfterTutorial();
 		} else {
 			whileTutorialCallback = callback;
 		}

@@ -46,6 +46,7 @@ public class MGApplication : MonoSingleton<MGApplication>
         if (PlayerInfo.Instance.mData.IsFirstQuit())
         {
             PlayerInfo.Instance.mData.isFirstQuit = false;
+            PlayerInfo.Instance.mData.Save();
             googleAnalytics.LogEvent("game", "First exit", string.Empty + PlayerInfo.Instance.mData.level, (int) Time.fixedTime);
         }
         googleAnalytics.LogEvent("game", "exit", string.Empty + PlayerInfo.Instance.mData.level, (int)Time.fixedTime);

@@ -25,6 +25,8 @@ public class PopupGift : MonoBehaviour {
 		gameObject.SetActive (true);
 		// The popup starts at zero scale so the tween at the end can grow it into view.
 		transform.localScale = Vector3.zero;
+		// Kinds that this gift doesn't hold show 0.
+		foreach (UITextMesh label in new[] { amountZoro, amountNami, amountSanji, amountGold }) label.SetText(" : 0");
 		// Each entry must be a dictionary with string "type" and an "amount" that parses as int. A
 		// bad amount throws partway through, after earlier entries are credited but before Save.
 		foreach (System.Collections.IDictionary dic in arrGift) {

@@ -347,7 +347,7 @@ public class TutorialController : MonoSingleton<TutorialController> {
 		}
 	}
 
-	void StartGameAfterTutorial(){
+	public void StartGameAfterTutorial(){
 		// This must be set before currentLevelTutorial is reset, because it keeps HasTutorial from
 		// starting the same tutorial again.
 		this.wonTutorialLevel = currentLevelTutorial;

@@ -71,4 +71,15 @@ public class HelperTests : GameRig
 		Assert.Equal(limit, Board.MovesLeft);
 		Assert.Equal(2, Data.supporterRobin);
 	}
+
+	[Fact]
+	public void Robin_WinAfterUndo_PaysForShipsSunkBeforeIt()
+	{
+		Lay("P 3 5", "I 4 5", "P 9 5", "I 7 4");
+		Run("click 6_Robin_back", "click buy_Gold", "click buttonOk");
+		Swipe("RIGHT", "LEFT");
+		Run("click 6_Robin_back");
+		Swipe("DOWN");
+		Assert.Contains("rewardLabels1: 40 ", Show());
+	}
 }

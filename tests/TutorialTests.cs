@@ -26,6 +26,17 @@ public class TutorialTests
 			Assert.False(Tutorial.IsRunningTutorial());
 			Assert.False(GameBoard.IsEndState(Board.myShip.state));
 		}
+
+		public void LoseAfterItsHintsThenRetry(int level)
+		{
+			Open(level);
+			Run("wait 3", "wait 3");
+			Lay("P 5 7");
+			Swipe("UP");
+			Assert.Contains("failed", Show());
+			Run("click btnLose_Try", "click bntPlay");
+			Assert.False(Tutorial.IsRunningTutorial());
+		}
 	}
 
 	[Theory]
@@ -42,5 +53,11 @@ public class TutorialTests
 	public void PlaysThroughItsHints(int level)
 	{
 		using (Level game = new Level(level)) game.PlayThrough(level);
+	}
+
+	[Fact]
+	public void FreePlayTutorial_LevelLostAndRetried_StartsNoTutorial()
+	{
+		using (Level game = new Level(15)) game.LoseAfterItsHintsThenRetry(15);
 	}
 }
