@@ -24,6 +24,7 @@ public class AutoPresser : HandController
         if (gameObject.GetComponent<iTween>() != null) {
             Destroy(gameObject.GetComponent<iTween>());
         }
+        CancelInvoke();
     }
 
     protected void BeginMove(){

@@ -31,12 +31,13 @@ public class AutoSwiper : HandController
 	
 	public override void Stop()
 	{
-		// Removing the iTween component stops the hand mid-move, but an Invoke that is already
-		// scheduled still runs.
+		// Removing the iTween component stops the hand mid-move; CancelInvoke drops a hide or
+		// restart that is already scheduled.
 		if (this.gameObject.GetComponent<iTween> () != null) {
 			GameObject.Destroy (this.gameObject.GetComponent<iTween> ());
 			
 		}
+		CancelInvoke ();
 	}
 	
 	#endregion

@@ -19,8 +19,7 @@ public class KoPClient : MonoSingleton<KoPClient> {
     public IEnumerator RequestGiftCode(string code, Action<int, IDictionary> callback) {
         Debug.Log ("RequestRemoteConfig");
         string oldCode = PlayerPrefs.GetString ("oldCode");
-        // code and oldCode are concatenated into the URL without escaping.
-        string URL = host + "/gift.php?code=" + code + "&oldCode=" + oldCode;
+        string URL = host + "/gift.php?code=" + Uri.EscapeDataString(code) + "&oldCode=" + Uri.EscapeDataString(oldCode);
         Debug.Log (URL);
 
         WWW w = new WWW(URL);

@@ -32,7 +32,7 @@ public class UserData
     }
 
 	public UserScore GetUserScore (int level) {
-        return PlayerInfo.Instance.mData.scores.Find(x => x.level == level);
+        return this.scores.Find(x => x.level == level);
 	}
 
 	/*Score Data Serialization */
