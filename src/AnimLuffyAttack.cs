@@ -27,8 +27,8 @@ public class AnimLuffyAttack : MonoBehaviour {
 
 	public iTween.EaseType easeType = iTween.EaseType.easeInOutCubic;
 	/// <summary>
-	/// Rotate adds to the current angle rather than setting it, so repeated calls on the same
-	/// object accumulate rotation.
+	/// Turns the hand and arm toward the target; the angle is set, not added, so the object can
+	/// attack again.
 	/// </summary>
 	public void Attack(Vector3 from, Vector3 target, float time,System.Action callBack)
 	{
@@ -38,8 +38,8 @@ public class AnimLuffyAttack : MonoBehaviour {
 		_arm.localPosition = from;
 		Vector3 dis = target - from;
 		float angle = Mathf.Atan2(dis.y, dis.x) * Mathf.Rad2Deg;
-		_hand.Rotate(0, 0, angle);
-		_arm.Rotate(0, 0, angle);
+		_hand.localEulerAngles = new Vector3(0, 0, angle);
+		_arm.localEulerAngles = new Vector3(0, 0, angle);
 
 		Debug.Log ("Angle = " + angle);
 

@@ -22,9 +22,11 @@ public class SceneManager : MonoSingleton<SceneManager>
 
 	void Start()
 	{
-		MonoSingleton<PlayerInfo>.Instance.mData.music = 1;
-		MonoSingleton<PlayerInfo>.Instance.mData.sound = 1;
-		MonoSingleton<PlayerInfo>.Instance.mData.Save ();
+		if (MonoSingleton<PlayerInfo>.Instance.mData.IsFirstPlay()) {
+			MonoSingleton<PlayerInfo>.Instance.mData.music = 1;
+			MonoSingleton<PlayerInfo>.Instance.mData.sound = 1;
+			MonoSingleton<PlayerInfo>.Instance.mData.Save ();
+		}
 		if (MonoSingleton<PlayerInfo>.Instance.mData.IsFirstPlay())
 		{
 			Show (GameScreen.WorldMap, true);		

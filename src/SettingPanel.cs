@@ -48,6 +48,7 @@ public class SettingPanel : MonoBehaviour {
 			UpdateView();
 		});
 		UpdateView();
+		TurnMusic();
 	}
 	
 	private void TurnMusic() {

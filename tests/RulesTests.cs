@@ -150,7 +150,7 @@ public class ScoreTests : Rig
 public class MapLoaderTests : Rig
 {
 	[Fact]
-	public void Levels_Are110InTenGroupsWithOrderedStars_AndLevel1MapIsWalled()
+	public void Levels_Are110InTenGroupsWithOrderedStars_Levels1And110Load_Level0IsEmpty()
 	{
 		MapLoader loader = MonoSingleton<MapLoader>.Instance;
 		List<XLevel> levels = loader.GetMapList();
@@ -166,6 +166,25 @@ public class MapLoaderTests : Rig
 		char[,] map = loader.LoadMap(1);
 		Assert.Equal(new[] { 11, 11 }, new[] { map.GetLength(0), map.GetLength(1) });
 		Assert.Equal("WWWW", "" + map[0, 0] + map[0, 10] + map[10, 0] + map[10, 10]);
+		Assert.Equal('W', loader.LoadMap(110)[10, 10]);
+		Assert.Equal('\0', loader.LoadMap(0)[0, 0]);
+	}
+}
+
+public class LuffyArmTests : Rig
+{
+	[Fact]
+	public void Attack_AgainOnTheSameArm_TurnsItToTheNewTarget()
+	{
+		AnimLuffyAttack arm = new GameObject("arm").AddComponent<AnimLuffyAttack>();
+		arm._hand = Child(arm.gameObject, "hand").transform;
+		arm._arm = Child(arm.gameObject, "armSprite").transform;
+		arm._armLuffy = arm._arm.gameObject.AddComponent<SpriteRenderer>();
+		arm._armLuffy.sprite = new Sprite("arm");
+		arm.Attack(Vector3.zero, new Vector3(0, 3, 0), 0.3f, null);
+		arm.Attack(Vector3.zero, new Vector3(-3, 0, 0), 0.3f, null);
+		Assert.Equal(180f, arm._hand.localEulerAngles.z, 2);
+		Assert.Equal(180f, arm._arm.localEulerAngles.z, 2);
 	}
 }
 

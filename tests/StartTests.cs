@@ -11,11 +11,14 @@ using Xunit;
 
 public class StartTests : GameRig
 {
-	public StartTests() : base("level 3", "gold 120") { }
+	public StartTests() : base("level 3", "gold 120", "sound 0", "music 0", "showedStoryboard 1") { }
 
 	[Fact]
-	public void Start_LoadsTheWorldMapWithTheCurrentLevelLivesAndGold()
+	public void Start_LoadsTheWorldMapWithTheCurrentLevelLivesGoldAndSoundSettings()
 	{
+		Assert.Equal(new[] { 0, 0 }, new[] { Data.sound, Data.music });
+		SettingPanel settings = Engine.FindAll<SettingPanel>().Single();
+		Assert.False(settings.musicGame.enabled || settings.musicGameplay.enabled);
 		Assert.Empty(Engine.FindAll<EmptyScene>());
 		string shown = Show();
 		Assert.Contains("== screen Worldmap", shown);
@@ -62,6 +65,7 @@ public class TableauTests : GameRig
 	public void Story_PlaysItsStepsThenStartsTheLevel()
 	{
 		Assert.Contains("labelNpcTalk: Pirates are stupid!", Show());
+		Assert.True(new Vector3(2, 2, 0) == MonoSingleton<TableauController>.Instance.talkGO.transform.localPosition);
 		Run("click _next");
 		Assert.Contains("labelNpcTalk: They will move", Show());
 		Run("click _next");
