@@ -41,8 +41,8 @@ public class EffectAttackBack : EffectAttack {
 	{
 		_OnFireCompleted = callback;
 		if (to.x >= 0) {
-			Vector3 fromPos = (Vector3)MonoSingleton<GameBoard>.Instance.GridPosToLocalWorldPos (from);
-			Vector3 toPos = (Vector3)MonoSingleton<GameBoard>.Instance.GridPosToLocalWorldPos (to);
+			Vector3 fromPos = MonoSingleton<GameBoard>.Instance.GridPosToLocalWorldPos (from);
+			Vector3 toPos = MonoSingleton<GameBoard>.Instance.GridPosToLocalWorldPos (to);
 			toPos.z = -2;
 
 			GameObject goEffect = (GameObject)Instantiate (effect_SkillZoro);

@@ -49,7 +49,7 @@ public class EffectAttackLeftRight : EffectAttack {
 
 	public override void Fire(System.Action callback)
 	{
-		Vector3 fromPos = (Vector3)MonoSingleton<GameBoard>.Instance.GridPosToLocalWorldPos(from);
+		Vector3 fromPos = MonoSingleton<GameBoard>.Instance.GridPosToLocalWorldPos(from);
 
 		_OnFireCompleted = callback;
 		
@@ -66,7 +66,7 @@ public class EffectAttackLeftRight : EffectAttack {
 				fireCount++;
 				// Flight time is grid distance over velocity, e.g. 3 tiles at 10 gives 0.3 s.
 				dureFire[i] = (float)System.Math.Sqrt ((allDestination [i] - from).sqrMagnitude) / CANNON_VELOCITY;
-				Vector3 toPos = (Vector3)MonoSingleton<GameBoard>.Instance.GridPosToLocalWorldPos(allDestination[i]);
+				Vector3 toPos = MonoSingleton<GameBoard>.Instance.GridPosToLocalWorldPos(allDestination[i]);
 				toPos.z = 0;
 				
 				bullets [i].localPosition = fromPos;

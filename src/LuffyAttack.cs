@@ -46,7 +46,7 @@ public class LuffyAttack : EffectAttack {
 	}
 	public override void Fire(System.Action callback)
 	{
-		Vector3 fromPos = (Vector3)MonoSingleton<GameBoard>.Instance.GridPosToLocalWorldPos(from);
+		Vector3 fromPos = MonoSingleton<GameBoard>.Instance.GridPosToLocalWorldPos(from);
 		
 		luffyHat.localPosition = fromPos;
 
@@ -66,7 +66,7 @@ public class LuffyAttack : EffectAttack {
 				float disFire = (float)System.Math.Sqrt ((allDestination [i] - from).sqrMagnitude);
 				// Reach time is grid distance over HAND_VELOCITY, e.g. 3 tiles at 10 gives 0.3 s.
 				dureFire [i] = disFire / HAND_VELOCITY;
-				Vector3 toPos = (Vector3)MonoSingleton<GameBoard>.Instance.GridPosToLocalWorldPos(allDestination[i]);
+				Vector3 toPos = MonoSingleton<GameBoard>.Instance.GridPosToLocalWorldPos(allDestination[i]);
 				toPos.z = 0;
 				
 				// When the last fired arm arrives, all arms retract together.

@@ -137,7 +137,7 @@ public class UserData
         this.music = PlayerPrefs_AntiCheat_Get("music", 1);
         this.sound = PlayerPrefs_AntiCheat_Get("sound", 1);
         this.effect = PlayerPrefs_AntiCheat_Get("effect", 1);
-        this.isFirstQuit = PlayerPrefs.GetInt("firstExit", 0) == 1 ? true : false;
+        this.isFirstQuit = PlayerPrefs.GetInt("firstExit", 0) == 1;
     }
 
 	/// <summary>
@@ -218,7 +218,7 @@ public class UserData
         int filled_candidate = (now - this.life_timestamp) / GameplayConfig.LIFE_REGEN_SPEED;
 
         if (this.life + filled_candidate <= GameplayConfig.LIFE_POOL) {
-            filled = (int)filled_candidate;
+            filled = filled_candidate;
         } else {
             filled = GameplayConfig.LIFE_POOL - this.life; 
         }

@@ -62,10 +62,10 @@ public class SceneManager : MonoSingleton<SceneManager>
 		else if (sName == GameScreen.GamePlay) {
 			Debug.Log ("Show GameScreen GamePlay");
 			MonoSingleton<GoogleAds_KoP>.Instance.HideBanner();
-			Debug.Log("Ratio = " + ((float)Screen.height) / ((float)Screen.width));
+			Debug.Log("Ratio = " + (float)Screen.height / Screen.width);
 			// Tall screens only: a ratio of height to width of 1.5 or more, e.g. 1920/1080 = 1.78,
 			// keeps the banner during play; 1024/768 = 1.33 hides it.
-			if (((float)Screen.height) / ((float)Screen.width) >= 1.5F) {
+			if ((float)Screen.height / Screen.width >= 1.5F) {
 				MonoSingleton<GoogleAds_KoP>.Instance.ShowBanner();
 			}
 		}

@@ -218,8 +218,7 @@ public class TutorialController : MonoSingleton<TutorialController> {
 	public void PlayStep(){
 		this.isRunningStep = true;
 		object[] config = currentTutorialConfig [step];
-		// The step type is cast through int because the config array stores it as a boxed enum.
-		StepType actionType = (StepType)(int)config [0];
+		StepType actionType = (StepType)config [0];
 		// A RUNNINGGAME step hands control back to the board and shows no bubble or hand; the
 		// board callback moves on to the next step.
 		if (actionType == StepType.RUNNINGGAME) {
@@ -236,7 +235,7 @@ public class TutorialController : MonoSingleton<TutorialController> {
 		switch (actionType) {
 			case StepType.SWIPE:
 				this.autoWiper.gameObject.SetActive (true);
-				this.autoWiper.direction = (Direction)(int)stepDetail;
+				this.autoWiper.direction = (Direction)stepDetail;
 				this.autoWiper.Play ();
 				break;
 			case StepType.PRESS:
@@ -311,14 +310,14 @@ public class TutorialController : MonoSingleton<TutorialController> {
 			object[] config = this.currentTutorialConfig [this.step];
 			Debug.Log ("config "+config[0].ToString()+ " "+ config[1].ToString());
 			// While a RUNNINGGAME step is active, free play is allowed.
-			if ((int)config [0] == (int)StepType.RUNNINGGAME) {
+			if ((StepType)config [0] == StepType.RUNNINGGAME) {
 				return true;
 			}
 				
 			bool isValidMove = false;
 			// Both type and target are compared as strings, so Direction values and object names
 			// share one check.
-			if (type.ToString () == ((StepType)(int)config [0]).ToString () && target.ToString () == config [1].ToString ()){
+			if (type.ToString () == ((StepType)config [0]).ToString () && target.ToString () == config [1].ToString ()){
 					isValidMove = true; 
 			}
 

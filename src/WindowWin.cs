@@ -227,7 +227,7 @@ public class WindowWin : WindowBase {
 
 	public void SetReward(string life,int gold,int multiGold,int skillId,int skillAmount)
 	{
-		rewardLabels[0].SetText(life.ToString());
+		rewardLabels[0].SetText(life);
 		string str = gold.ToString();
 		// A multiplier of 2 adds " (+200%) " to the gold text. life, skillId and skillAmount are
 		// not shown.

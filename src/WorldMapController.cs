@@ -151,13 +151,13 @@ public class WorldMapController : MonoBehaviour {
 				if (nodeLevel > level) {
 					//show
 					node.gameObject.SetActive(true);
-					node.GetComponentInChildren<PlaceButton>().State = global::NodeState.SHOW;
+					node.GetComponentInChildren<PlaceButton>().State = NodeState.SHOW;
 				}else if (nodeLevel == level) {
 					node.gameObject.SetActive(true);
-					node.GetComponentInChildren<PlaceButton>().State = global::NodeState.CURRENT;
+					node.GetComponentInChildren<PlaceButton>().State = NodeState.CURRENT;
 				}else {
 					node.gameObject.SetActive(true);
-					node.GetComponentInChildren<PlaceButton>().State = global::NodeState.CONQUERED;
+					node.GetComponentInChildren<PlaceButton>().State = NodeState.CONQUERED;
 				}
 			}
 		}
