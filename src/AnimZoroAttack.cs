@@ -23,7 +23,6 @@ public class AnimZoroAttack : MonoBehaviour {
 	void SwapUV()
 	{
 		Debug.Log ("uv Offset" + uvOffset);
-		float offset = Time.time * scrollSpeed;
 		uvOffset += ( uvAnimationRate * Time.deltaTime );
 		GetComponent<Renderer>().material.SetTextureOffset( "_MainTex", uvOffset );
 	}

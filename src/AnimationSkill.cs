@@ -73,7 +73,7 @@ public class AnimationSkill : MonoBehaviour {
 		// Keeps the whole background inside the allowed band: the centre is clamped half the
 		// scaled height away from each limit.
 		float localPosY = Mathf.Clamp (_localPosition.y, Min_Local_Pos+heightBgr/2, Max_Local_Pos-heightBgr/2);
-		transform.localPosition = new Vector3 (this.transform.transform.localPosition.x, localPosY, this.transform.transform.localPosition.z);
+		transform.localPosition = new Vector3 (this.transform.localPosition.x, localPosY, this.transform.localPosition.z);
 
 		skill_Icon.transform.localPosition = new Vector3 (posX_From, skill_Icon.transform.localPosition.y, skill_Icon.transform.localPosition.z);
 
@@ -88,10 +88,10 @@ public class AnimationSkill : MonoBehaviour {
 
 		if (skill == Skill.ROBIN)
 		{
-			magicStar.gameObject.SetActive(true);
+			magicStar.SetActive(true);
 			// Needs a scene object named 1_board; the star grows and spins there, then FinishScale
 			// shrinks it back.
-			magicStar.gameObject.transform.position = GameObject.Find ("1_board").transform.position;
+			magicStar.transform.position = GameObject.Find ("1_board").transform.position;
 			iTween.RotateTo(magicStar, iTween.Hash ("z", 150f,"time", 1f, "oncompletetarget", this.gameObject));
 			iTween.ScaleTo(magicStar, iTween.Hash ("x", 5f,"y", 5f, "time", 1f, "oncompletetarget", this.gameObject,"oncomplete","FinishScale"));
 		}
@@ -112,7 +112,6 @@ public class AnimationSkill : MonoBehaviour {
 	public void FinishAppear()
 	{
 		Debug.Log ("vao ham Finish Appear");
-		float curX = Mathf.Lerp (posX_From, posX_To, 1);
 		
 		// Second leg waits a quarter of timeAppear, then moves to posX_To over another quarter;
 		// with 0.3 that is 0.075 s each.

@@ -27,7 +27,7 @@ public class EffectAttackLeftRight : EffectAttack {
 		Debug.Log (to_right);
 
 		directionIdx = ((int)moveDirection + 2) % 8;
-		to_left = MonoSingleton<GameBoard>.Instance.CalcTarget (tileCtrl, directionIdx, 3);;
+		to_left = MonoSingleton<GameBoard>.Instance.CalcTarget (tileCtrl, directionIdx, 3);
 		Debug.Log (to_left);
 	}
 

@@ -41,7 +41,7 @@ public class LuffyAttack : EffectAttack {
 		Debug.Log (to_right);
 		
 		directionIdx = ((int)moveDirection + 2) % 8;
-		to_left = MonoSingleton<GameBoard>.Instance.CalcTarget (tileCtrl, directionIdx, 3);;
+		to_left = MonoSingleton<GameBoard>.Instance.CalcTarget (tileCtrl, directionIdx, 3);
 		Debug.Log (to_left);
 	}
 	public override void Fire(System.Action callback)

@@ -42,15 +42,14 @@ public class MapScroller : MonoBehaviour
     {
         // Subtracting the world point of the screen origin turns a pixel delta into a world-space
         // distance.
-        Vector3 tmp = UICamera.mainCamera.ScreenToWorldPoint(new Vector3(delta.x, delta.y)) - UICamera.mainCamera.ScreenToWorldPoint(new Vector3(0, 0));
-        MoveTransform(tmp.x);
+        Vector3 worldDelta = UICamera.mainCamera.ScreenToWorldPoint(new Vector3(delta.x, delta.y)) - UICamera.mainCamera.ScreenToWorldPoint(new Vector3(0, 0));
+        MoveTransform(worldDelta.x);
     }
 
     void MoveTransform(float deltaX)
     {
-        float tmp = (deltaX * transform.localScale.x);
-        float item = Mathf.Clamp((transform.localPosition.x + tmp), MIN_LOCAL_POS, MAX_LOCAL_POS);
-        transform.localPosition = new Vector3(item, DEFAULT_Y);
+        float x = Mathf.Clamp(transform.localPosition.x + deltaX * transform.localScale.x, MIN_LOCAL_POS, MAX_LOCAL_POS);
+        transform.localPosition = new Vector3(x, DEFAULT_Y);
     }
 
     void OnDragEnd()
@@ -81,8 +80,7 @@ public class MapScroller : MonoBehaviour
                 // The sign factor makes ACCELERATION act against the motion either way. 80 slowing
                 // by 25 per second takes about 3.2 s to drop under 0.5.
                 velocity += getPositive(velocity) * ACCELERATION * Time.deltaTime;
-                float tmp = velocity * Time.deltaTime;
-                MoveTransform(tmp);
+                MoveTransform(velocity * Time.deltaTime);
             }
             else
             {

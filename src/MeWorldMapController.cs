@@ -14,8 +14,6 @@ public class MeWorldMapController : MonoBehaviour
     {
         Vector3 target = node.localPosition;
 
-        Vector3 targetInLocal = transform.InverseTransformPoint(node.position);
-
         // The heading comes from local positions, so this works only if the node and this object
         // share a parent.
         float angel = (Mathf.Atan2(node.localPosition.y - transform.localPosition.y, node.localPosition.x - transform.localPosition.x) * Mathf.Rad2Deg);

@@ -127,7 +127,7 @@ public class PlaceButton : MonoBehaviour {
 		}else {
 			alpha = 0;
 		}
-		blueFlash.transform.parent.transform.localScale = new Vector3(scale, scale, 1);
+		blueFlash.transform.parent.localScale = new Vector3(scale, scale, 1);
 		sr.color = new Color(sr.color.r, sr.color.g, sr.color.b, alpha);
 		
 	}

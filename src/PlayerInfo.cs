@@ -119,9 +119,7 @@ public class UserData
 
     public int PlayerPrefs_AntiCheat_Get(string key, int defValue)
     {
-        int value = PlayerPrefs.GetInt(key, defValue);
-
-        return value;
+        return PlayerPrefs.GetInt(key, defValue);
     }
 
     public void Load()

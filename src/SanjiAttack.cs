@@ -27,10 +27,10 @@ public class SanjiAttack : EffectAttack
 		goSkill = (GameObject)Instantiate (effect_SkillSanji);
 		goSkill_1 = (GameObject)Instantiate (effect_SkillSanji);
 		goSkill.transform.parent = MonoSingleton<GameBoard>.Instance.effectContainer.transform;
-		goSkill.transform.localPosition = MonoSingleton<GameBoard>.Instance.myShip.gameObject.transform.localPosition;
+		goSkill.transform.localPosition = MonoSingleton<GameBoard>.Instance.myShip.transform.localPosition;
 		
 		goSkill_1.transform.parent = MonoSingleton<GameBoard>.Instance.effectContainer.transform;
-		goSkill_1.transform.localPosition = MonoSingleton<GameBoard>.Instance.myShip.gameObject.transform.localPosition;
+		goSkill_1.transform.localPosition = MonoSingleton<GameBoard>.Instance.myShip.transform.localPosition;
 		// The second copy is turned 120 degrees so the two effects overlap at different angles.
 		goSkill_1.transform.rotation = Quaternion.Euler (0, 0, 120);
 		

@@ -51,7 +51,7 @@ public class SkillLuffy : MonoBehaviour {
 		// Centre clamped half the scaled background height inside the limits so the banner stays
 		// fully in bounds.
 		float localPosY = Mathf.Clamp (_localPosition.y, Min_Local_Pos+heightBgr/2, Max_Local_Pos-heightBgr/2);
-		skill_luffy.localPosition = new Vector3 (this.skill_luffy.transform.localPosition.x, localPosY, this.skill_luffy.transform.localPosition.z);
+		skill_luffy.localPosition = new Vector3 (this.skill_luffy.localPosition.x, localPosY, this.skill_luffy.localPosition.z);
 		
 		skill_luffy.gameObject.SetActive (true);
 		btnCancel.gameObject.SetActive(true);

@@ -55,7 +55,7 @@ public class SkillZoro : MonoBehaviour {
 
 		// Clamp keeps the full background between Min_Local_Pos and Max_Local_Pos.
 		float localPosY = Mathf.Clamp (_localPosition.y, Min_Local_Pos+heightBgr/2, Max_Local_Pos-heightBgr/2);
-		skill_zoro.localPosition = new Vector3 (this.skill_zoro.transform.localPosition.x, localPosY, this.skill_zoro.transform.localPosition.z);
+		skill_zoro.localPosition = new Vector3 (this.skill_zoro.localPosition.x, localPosY, this.skill_zoro.localPosition.z);
 
 		Zoro.transform.localPosition = new Vector3 (posX_From, Zoro.transform.localPosition.y, Zoro.transform.localPosition.z);
 
@@ -78,7 +78,6 @@ public class SkillZoro : MonoBehaviour {
 	public void FinishAppear()
 	{
 		Debug.Log ("vao ham Finish Appear");
-		float curX = Mathf.Lerp (posX_From, posX_To, 1);
 		
 		// Final leg waits a quarter of timeAppear and takes another quarter; the cast at
 		// timeAppear can come before it ends.
