@@ -299,7 +299,7 @@ public class GameBoard : MonoSingleton<GameBoard> {
 			info.isMine |= ship == myShip;
 			info.isEnemy |= ship != myShip;
 		}
-		info.isCodidder = info.lstRenderers.Count > 1;
+		info.isCollider = info.lstRenderers.Count > 1;
 		return info;
 	}
 

@@ -32,12 +32,12 @@ public class ShipAttack : EffectAttack
 
         // Directions index the eight-step movement table, so +6 mod 8 is a quarter turn one way
         // and +2 mod 8 the other. For example, moving in direction 0 gives right = 6 and left = 2.
-        int right = ((int) moveDirection + 6) % 8;
-        this.to_right = GameBoard.Instance.CalcTarget(tileCtrl, right, 3);
+        int rightDirection = ((int) moveDirection + 6) % 8;
+        this.to_right = GameBoard.Instance.CalcTarget(tileCtrl, rightDirection, 3);
         Debug.Log (this.to_right);
 
-        int left = ((int) moveDirection + 2) % 8;
-        this.to_left = GameBoard.Instance.CalcTarget (tileCtrl, left, 3);
+        int leftDirection = ((int) moveDirection + 2) % 8;
+        this.to_left = GameBoard.Instance.CalcTarget (tileCtrl, leftDirection, 3);
         Debug.Log (this.to_left);
     }
 

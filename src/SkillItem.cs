@@ -164,10 +164,10 @@ public class SkillItem : MonoBehaviour {
         _config = container.ITEMS[skill];
         // Counts stock plus the unit already in the supporter slot, so an item with one unit
         // selected still shows as owned.
-        int zz = skill == Skill.ZORO ? MonoSingleton<PlayerInfo>.Instance.mData.zoro + MonoSingleton<PlayerInfo>.Instance.mData.supporterZoro :
+        int owned = skill == Skill.ZORO ? MonoSingleton<PlayerInfo>.Instance.mData.zoro + MonoSingleton<PlayerInfo>.Instance.mData.supporterZoro :
                     ((skill == Skill.NAMI) ? MonoSingleton<PlayerInfo>.Instance.mData.nami + MonoSingleton<PlayerInfo>.Instance.mData.supporterNami :
                     (skill == Skill.SANJI ? MonoSingleton<PlayerInfo>.Instance.mData.sanji + MonoSingleton<PlayerInfo>.Instance.mData.supporterSanji : 0));
-        if (zz > 0) {
+        if (owned > 0) {
             lbAmount.gameObject.SetActive(true);
             lbAmount.SetText("x " + number);
             spriteSelected.gameObject.SetActive(selected);

@@ -10,7 +10,7 @@ public class TileInfo {
   /// <summary>
   /// Reset empties every flag and reuses the renderer list, so callers keep the same list instance.
   /// </summary>
-  public bool isCodidder;
+  public bool isCollider;
   public List <TileRenderer> lstRenderers;
 
   public void Reset() {
@@ -19,7 +19,7 @@ public class TileInfo {
     this.isIsland = false;
     this.isWreck = false;
     this.isEnemy = false;
-    this.isCodidder = false;
+    this.isCollider = false;
 
     if (this.lstRenderers == null) {
       this.lstRenderers = new List<TileRenderer> ();
@@ -36,7 +36,7 @@ public class TileInfo {
       "isIsland", this.isIsland.ToString(),
       "isWreck", this.isWreck.ToString(),
       "isEnemy", this.isEnemy.ToString(),
-      "isCodidder", this.isCodidder.ToString(),
+      "isCollider", this.isCollider.ToString(),
       renderer_count.ToString(), (renderer_count > 0).ToString(),
     };
 

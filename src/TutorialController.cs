@@ -272,12 +272,12 @@ public class TutorialController : MonoSingleton<TutorialController> {
 	public void EndStep (){
 		this.isRunningStep = false;
 		// Every hand is hidden, but Stop is called only on hands that are active.
-		HandController[] hchandController = new HandController[]{autoWiper, autoPress, autoFocus};
-		for (int i = 0; i < hchandController.Length; i++) {
-			if (hchandController[i].gameObject.activeSelf){
-				hchandController[i].Stop ();
+		HandController[] hands = new HandController[]{autoWiper, autoPress, autoFocus};
+		for (int i = 0; i < hands.Length; i++) {
+			if (hands[i].gameObject.activeSelf){
+				hands[i].Stop ();
 			}			
-			hchandController[i].Hide ();				
+			hands[i].Hide ();				
 		}
 
 		talkGO.gameObject.SetActive (false);

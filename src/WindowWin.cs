@@ -105,7 +105,7 @@ public class WindowWin : WindowBase {
 		}
 	}
 
-	void AppearFistPass() {
+	void AppearFirstPass() {
 		Debug.Log ("isf" + isFirstPass);
 		Debug.Log ("isfnew" + isNewRecord);
 		achievementFirstPass.gameObject.SetActive (isFirstPass);
@@ -130,7 +130,7 @@ public class WindowWin : WindowBase {
 		if (star < numberStar) {
 			Debug.Log ("PlaySound");
 			if(star == numberStar-1){
-				AppearFistPass();
+				AppearFirstPass();
 			}
 			Debug.Log ("Play Sound "+star);
 			switch(star)
@@ -215,7 +215,7 @@ public class WindowWin : WindowBase {
 		achievementNewRecord.gameObject.SetActive (false);
 		isFirstPass = isFirstWin;
 		isNewRecord = isMakeHighRecord;
-		// The badges are reset to positions off their final places so AppearFistPass can slide
+		// The badges are reset to positions off their final places so AppearFirstPass can slide
 		// them to y -0.9 and 2.1.
 		achievementFirstPass.gameObject.transform.position = new Vector3 (-0.25f, 3.5f, 0f);
 		achievementNewRecord.gameObject.transform.position = new Vector3 (-0.25f, -1.5f, 0f);
