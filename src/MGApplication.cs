@@ -29,8 +29,7 @@ public class MGApplication : MonoSingleton<MGApplication>
         {
             googleAnalytics.LogScreen("GamePlay");
         }
-        // -1 is SleepTimeout.NeverSleep, so the display stays on while playing.
-        Screen.sleepTimeout =-1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
     }
 	
 	// Update is called once per frame

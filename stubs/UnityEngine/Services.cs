@@ -25,6 +25,11 @@ namespace UnityEngine
 		public static int sleepTimeout;
 	}
 
+	public static class SleepTimeout
+	{
+		public const int NeverSleep = -1;
+	}
+
 	public class Camera : Behaviour
 	{
 		static Camera mainValue;
