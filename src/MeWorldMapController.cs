@@ -33,7 +33,7 @@ public class MeWorldMapController : MonoBehaviour
         // next prompt comes 5 levels later.
         if (rated == MonoSingleton<PlayerInfo>.Instance.mData.level)
         {
-            PlayerPrefs.SetInt("leveRated", MonoSingleton<PlayerInfo>.Instance.mData.level + 5);
+            PlayerPrefs.SetInt("leveRated", MonoSingleton<PlayerInfo>.Instance.mData.level + GameplayConfig.NUMBER_RATE_LATER);
             OpenWindowRate();
         }
         else

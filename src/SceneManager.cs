@@ -34,7 +34,7 @@ public class SceneManager : MonoSingleton<SceneManager>
 			MonoSingleton<PlayerInfo>.Instance.mData.MarkFirstPlay();
 			MonoSingleton<PlayerInfo>.Instance.mData.isFirstQuit = true;
 			MonoSingleton<PlayerInfo>.Instance.mData.Save();
-			PlayerPrefs.SetInt("leveRated",7);
+			PlayerPrefs.SetInt("leveRated",GameplayConfig.LEVEL_FIRST_RATE);
 			PlayerPrefs.SetString("oldCode",string.Empty);
 		}
 		else
