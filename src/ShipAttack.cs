@@ -31,7 +31,7 @@ public class ShipAttack : EffectAttack
         this.from = new Vector2 (tileCtrl.x, tileCtrl.y);
 
         // Directions index the eight-step movement table, so +6 mod 8 is a quarter turn one way
-        // and +2 mod 8 the other. For example, moving in direction 0 gives right = 6 and left = 2.
+        // and +2 mod 8 the other. For example, moving in direction 0 gives rightDirection = 6 and leftDirection = 2.
         int rightDirection = ((int) moveDirection + 6) % 8;
         this.to_right = GameBoard.Instance.CalcTarget(tileCtrl, rightDirection, 3);
         Debug.Log (this.to_right);
